@@ -39,8 +39,8 @@ namespace Talnonex.Grid
             button.Click += new EventHandler(button_Click);
             button.Cursor = Cursors.Arrow;
             textBox.LostFocus += new EventHandler(textBox_Leave);
-            textBox.KeyPress += new KeyPressEventHandler(textBox_KeyPress);
-            textBox.KeyDown += new KeyEventHandler(textBox_KeyDown);
+            textBox.KeyPress += textBox_KeyPress;
+            textBox.KeyDown += textBox_KeyDown;
         }
 
         #endregion

@@ -1,0 +1,11 @@
+using System;
+
+namespace Talnonex.Grid
+{
+    /// <summary>
+    /// Event data of EnableCellEventHandler.
+    /// </summary>
+    public class DataGridEnableEventArgs : EventArgs
+    {
+    }
+}
