@@ -6,8 +6,8 @@ namespace Talnonex.Utils
     public class MarhallingUtils
     {
         /// <summary>
-        /// Reads length values one after another starting at objectItems, stepping by each value's
-        /// marshaled size. A length of zero returns an empty array without reading.
+        /// Reads length pointer values (as IntPtr) one after another starting at objectItems, stepping
+        /// by IntPtr.Size. A length of zero returns an empty array without reading.
         /// </summary>
         public static object[] MarshalArray(IntPtr objectItems, int length)
         {
@@ -19,10 +19,10 @@ namespace Talnonex.Utils
             for (int i = 0; i < length; ++i)
             {
                 object marshalledObject =
-                  Marshal.PtrToStructure(currentPointer, typeof(object));
+                  Marshal.ReadIntPtr(currentPointer);
                 resultArray[i] = marshalledObject;
-                currentPointer = (IntPtr)((int)currentPointer +
-                  Marshal.SizeOf(marshalledObject));
+                currentPointer = new IntPtr(currentPointer.ToInt64() +
+                  IntPtr.Size);
             }
 
             return resultArray;
