@@ -34,7 +34,7 @@ namespace Talnonex.Grid
 
         public DataGridButtonTextBoxColumn()
         {
-            textBox = new TextBox();
+            textBox = TextBox;
             button = new Button();
             button.Click += new EventHandler(button_Click);
             button.Cursor = Cursors.Arrow;
