@@ -102,6 +102,14 @@ namespace Talnonex.Tests
             tb.GetMethod("OnKeyPress", Hidden).Invoke(c.TextBox, new object[] { new KeyPressEventArgs('x') });
             tb.GetMethod("OnLostFocus", Hidden).Invoke(c.TextBox, new object[] { EventArgs.Empty });
             Assert.Equal("click True F2 x True left", log);
+
+            // After a read-only edit hides the button, the next edit shows it again.
+            g.ReadOnly = true;
+            g.CurrentCell = new DataGridCell(0, 0);
+            Assert.False(c.Button.Visible);
+            g.ReadOnly = false;
+            g.CurrentCell = new DataGridCell(1, 0);
+            Assert.True(c.Button.Visible);
         }
 
         [Fact]

@@ -85,6 +85,7 @@ namespace Talnonex.Grid
                     button.Text = "...";
                     button.Dock = DockStyle.Right;
                     button.Location = r.Location;
+                    button.Show();
                 }
                 else
                 {
