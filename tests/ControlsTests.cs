@@ -12,7 +12,6 @@ using Xunit;
 
 namespace Talnonex.Tests
 {
-    [Collection("Forms")]
     public class ControlsTests
     {
         // Plays the native tab control: Mono's TabControl sends no TCM_* messages of its own.

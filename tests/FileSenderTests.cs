@@ -81,17 +81,13 @@ namespace Talnonex.Tests
             {
                 timer.Tick += delegate
                 {
-                    try
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired
+                        && f.GetType().Name == "MessageBoxForm").ToArray())
                     {
-                        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired
-                            && f.GetType().Name == "MessageBoxForm").ToArray())
-                        {
-                            boxes.Add(f.Text + ": " + f.GetType().GetField("msgbox_text",
-                                BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-                            f.Close();
-                        }
+                        boxes.Add(f.Text + ": " + f.GetType().GetField("msgbox_text",
+                            BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                        f.Close();
                     }
-                    catch (InvalidOperationException) { } // forms of other tests came or went: next tick
                 };
                 timer.Start();
                 new FileSender("subject").SendFiles(files);

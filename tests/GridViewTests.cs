@@ -6,7 +6,6 @@ using Xunit;
 
 namespace Talnonex.Tests
 {
-    [Collection("Forms")]
     public class GridViewTests
     {
         class EditBox : TextBoxButtonCellEditingControl
