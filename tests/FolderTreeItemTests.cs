@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Talnonex.Tree;
 using Xunit;
@@ -15,6 +16,13 @@ namespace Talnonex.Tests
         {
             return string.Join("|", items.Cast<FolderTreeItem>()
                 .Select(i => i.DisplayName + " " + i.Path + " " + i.IsFolder + " " + i.HasSubFolder).OrderBy(s => s));
+        }
+
+        // A new root's own folders; nothing keeps the root itself alive.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static ArrayList FoldersOfANewRoot()
+        {
+            return new FolderTreeItem().GetSubFolders();
         }
 
         [Fact]
@@ -53,8 +61,16 @@ namespace Talnonex.Tests
                 };
                 closer.Start();
                 Assert.Empty(b.GetSubFolders());
-                closer.Dispose();
                 Assert.Equal("Error", shown);
+
+                // The root collected while its children are in use: they still list theirs.
+                shown = null;
+                a = FoldersOfANewRoot().Cast<FolderTreeItem>().First(i => i.DisplayName == "a");
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.Equal("a1 " + desk + "/a/a1 True False", List(a.GetSubFolders()));
+                closer.Dispose();
+                Assert.Null(shown);
 
                 a.IsFolder = false;
                 Assert.Throws<Exception>(() => a.GetSubFolders());

@@ -265,7 +265,8 @@ namespace Talnonex.Tree
 		~FolderTreeItem()
 		{
 			// Releases the bound folder and frees the combined PIDL allocated in the constructor.
-			if (m_ShellFolder != null)
+			// The root's folder is the shared desktop folder, which its children still use.
+			if (m_ShellFolder != null && m_ShellFolder != m_RootShellFolder)
 				Marshal.ReleaseComObject(m_ShellFolder);
 
 			if(!m_pIDL.Equals(IntPtr.Zero))
