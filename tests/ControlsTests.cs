@@ -38,12 +38,15 @@ namespace Talnonex.Tests
             {
                 Tabs tabs = new Tabs();
                 form.Controls.Add(tabs);
-                form.Show();
                 System.Windows.Forms.TabControl mirror = (System.Windows.Forms.TabControl)typeof(TabControlEx)
                     .GetField("tbcObject", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tabs);
                 const int insertA = 0x1307, delete = 0x1308, deleteAll = 0x1309, insertW = 0x133E;
+                // Pages inserted as the handle is made, before the hidden control is created.
                 tabs.Send(insertA, 0);
                 tabs.Send(insertW, 0);
+                Assert.False(mirror.Created);
+                form.Show();
+                Assert.True(mirror.Created);
                 tabs.Send(insertW, 0);
                 TabPage second = mirror.TabPages[1];
                 tabs.Send(delete, 1);

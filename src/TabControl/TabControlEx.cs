@@ -31,20 +31,17 @@ namespace Talnonex.TabControl
 			{
 
 				case TCM_DELETEITEM:
-					// The hidden control is mirrored only once it is created. Changes made before
-					// then are not copied.
-					if(tbcObject.Created)
-						tbcObject.TabPages.RemoveAt(m.WParam.ToInt32());
+					// The hidden control is mirrored even before it is created, so the pages
+					// inserted as this control's handle is made are copied too.
+					tbcObject.TabPages.RemoveAt(m.WParam.ToInt32());
 					break;
 
 				case TCM_DELETEALLITEMS:
-					if(tbcObject.Created)
-						tbcObject.TabPages.Clear();
+					tbcObject.TabPages.Clear();
 					break;
 
 				case TCM_INSERTITEMA:
 				case TCM_INSERTITEMW:
-					if(tbcObject.Created)
 					{
 						TabPage myTabPage = new TabPage(); 
                         // Mirror pages carry no text. Tab texts are drawn over the bitmap in
