@@ -163,8 +163,8 @@ namespace Talnonex.Tests
             q.StretchToFit = false;
             q.ControlSize = new Size(40, 6);
             q.Padding = new DataGridColumnStylePadding(10, 2, 4, 8);
-            string[] seen = new string[2];
-            Brush[] backs = new Brush[2], fores = new Brush[2];
+            string[] seen = new string[3];
+            Brush[] backs = new Brush[3], fores = new Brush[3];
             p.SetCellFormatProgress += (s, e) =>
             {
                 seen[e.Row] = e.Column + " " + e.CurrentCellValue;
@@ -172,11 +172,11 @@ namespace Talnonex.Tests
                 e.ForeBrush = fores[e.Row] = new SolidBrush(Color.Green);
                 e.BackBrushDispose = e.ForeBrushDispose = e.Row == 0;
             };
-            DataGrid g = Grid(new object[] { 50, 150 }, new DataGridTextBoxColumn(), p, q);
+            DataGrid g = Grid(new object[] { 50, 150, DBNull.Value }, new DataGridTextBoxColumn(), p, q);
             Bitmap b = Draw(g);
             Func<Color, bool> bar = Is(SystemColors.ActiveCaption);
 
-            Assert.Equal(new[] { "1 50", "1 150" }, seen);
+            Assert.Equal(new[] { "1 50", "1 150", "1 " }, seen);
             Assert.Throws<ArgumentException>(() => backs[0].Clone());
             Assert.Throws<ArgumentException>(() => fores[0].Clone());
             backs[1].Clone();
@@ -197,6 +197,8 @@ namespace Talnonex.Tests
             Assert.Equal(18 * 3, Count(b, c0, bar));
             Assert.Equal(37 * 3, Count(b, new Rectangle(c1.X + 12, c1.Y + 4, 37, 3), bar));
             Assert.Equal(37 * 3, Count(b, c1, bar));
+            // An empty value paints an empty bar.
+            Assert.Equal(0, Count(b, g.GetCellBounds(2, 1), bar));
         }
 
         [Fact]

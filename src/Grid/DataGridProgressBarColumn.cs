@@ -74,15 +74,17 @@ namespace Talnonex.Grid
               rcProgress.Width - 3, rcProgress.Height - 3);
 
             // A value of 50 with an inner width of 77 gives 38.5, which Convert.ToInt16 rounds to
-            // even, giving 38. Values outside the Int16 range throw OverflowException.
+            // even, giving 38. Values outside the Int16 range throw OverflowException. An empty
+            // (DBNull) value counts as 0.
             int rectwidth = rcProgressInner.Width;
             // grab width of rectangle
             double rectwidthPercent = (rcProgressInner.Width / 100.0);
             // convert width to double mathematics
+            object value = this.GetColumnValueAtRow(source, rowNum);
             rcProgressInner.Width =
               (int)System.Convert.ToInt16(
               System.Convert.ToInt16(
-              this.GetColumnValueAtRow(source, rowNum))
+              System.Convert.IsDBNull(value) ? null : value)
               * rectwidthPercent);
             // Values above 100 would overrun the bar, so the fill is clamped to the full inner
             // width. For example, 150 gives 116, which is clamped to 77.
@@ -95,7 +97,7 @@ namespace Talnonex.Grid
                 g.FillRectangle(back, rcProgress);
             }
 
-            using (Pen bPen = new Pen(new SolidBrush(Color.Black)))
+            using (Pen bPen = new Pen(Color.Black))
             {
                 g.DrawRectangle(bPen, rcProgress);
             }
