@@ -42,7 +42,7 @@ namespace Talnonex.Grid
 			try
 			{
 				//Fill the cell background
-				g.FillRegion(backBrush, new Region(bounds));
+				g.FillRectangle(backBrush, bounds);
 			
 				//Get next icon index
 				int[] indese = m_getIconIndex(rowNum);

@@ -191,7 +191,7 @@ namespace Talnonex.GridView
             {
                 // Do not select all the text
                 // placing cursor at end of text
-                SelectionStart = this.ToString().Length;
+                SelectionStart = this.Text.Length;
             }
         }
 

@@ -133,7 +133,13 @@ namespace Talnonex.GridView
         {
             // See notes for grid 'bug' [which is a WinForms bug]
             if (m_Button != null)
+            {
                 m_Button.Parent = null;
+                if (disposing)
+                    m_Button.Dispose();
+            }
+            if (disposing && components != null)
+                components.Dispose();
             
             base.Dispose(disposing);
         }
@@ -267,7 +273,7 @@ namespace Talnonex.GridView
                 case Keys.Down:
                     return true;
                 default:
-                    return false;
+                    return !dataGridViewWantsInputKey;
             }
         }
 
@@ -300,7 +306,10 @@ namespace Talnonex.GridView
             Width = Parent.Width - (m_Button.Width + 6);
 
             // this is what normally happens in this method
-            SelectAll();
+            if (selectAll)
+                SelectAll();
+            else
+                SelectionStart = Text.Length;
 
             Trace.WriteLine("PrepareEditingControlForEdit");
         }

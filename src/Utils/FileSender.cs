@@ -82,12 +82,17 @@ namespace Talnonex.Utils
             }
 
             MAPI mail = new MAPI();
-            mail.AddAttachment(tempFilePath);
-            mail.SendMailPopup(Subject, "");
-
-            if (System.IO.File.Exists(tempFilePath))
+            try
             {
-                System.IO.File.Delete(tempFilePath);
+                mail.AddAttachment(tempFilePath);
+                mail.SendMailPopup(Subject, "");
+            }
+            finally
+            {
+                if (System.IO.File.Exists(tempFilePath))
+                {
+                    System.IO.File.Delete(tempFilePath);
+                }
             }
         }
 

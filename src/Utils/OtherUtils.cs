@@ -251,6 +251,7 @@ namespace Talnonex.Utils
             // would block and WaitForExit would never return. Only standard output is captured.
             string o=p.StandardOutput.ReadToEnd();
             p.WaitForExit();
+            p.Dispose();
             return o;
         }
     }
