@@ -17,56 +17,51 @@ namespace Talnonex.Utils
         //generats a timestamp using the given time (yyyymmddhhmmss)
         public static string GetDateTimeStamp(DateTime dts)
         { 
-            string res2na;
-            string res="";
-            int no1 = dts.Year;
-            res2na = no1.ToString();
+            string part;
+            string res;
+            part = dts.Year.ToString();
 
             // Padding adds one zero to one-digit parts only, so a year before 1000 gives a shorter
             // stamp. Example: 2024-03-05 09:07:02 gives "20240305090702".
-            if (res2na.Length == 1)
-                res2na = 0 + (res2na);
+            if (part.Length == 1)
+                part = "0" + part;
 
-            res = res2na; 
+            res = part; 
 
-            no1 = dts.Month;
-            res2na = no1.ToString();
+            part = dts.Month.ToString();
 
-            if (res2na.Length == 1)
-                res2na = 0 + (res2na);
+            if (part.Length == 1)
+                part = "0" + part;
 
-            res += res2na;
+            res += part;
 
-            no1 = dts.Day;
-            res2na = no1.ToString();
+            part = dts.Day.ToString();
 
-            if (res2na.Length == 1)
-                res2na = 0 + (res2na);
+            if (part.Length == 1)
+                part = "0" + part;
 
-            res += res2na;
+            res += part;
 
-            no1 = dts.Hour;
-            res2na = no1.ToString();
+            part = dts.Hour.ToString();
 
-            if (res2na.Length == 1)
-                res2na = 0 + (res2na);
+            if (part.Length == 1)
+                part = "0" + part;
 
-            res += res2na;
+            res += part;
 
-            no1 = dts.Minute;
-            res2na = no1.ToString();
+            part = dts.Minute.ToString();
 
-            if (res2na.Length == 1)
-                res2na = 0 + (res2na);
+            if (part.Length == 1)
+                part = "0" + part;
 
-            res += res2na;
+            res += part;
 
-            res2na = dts.Second.ToString();
+            part = dts.Second.ToString();
 
-            if (res2na.Length == 1)
-                res2na = 0 + (res2na);
+            if (part.Length == 1)
+                part = "0" + part;
 
-            res += res2na;
+            res += part;
 
             return res;
         }
