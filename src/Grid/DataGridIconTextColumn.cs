@@ -45,17 +45,17 @@ namespace Talnonex.Grid
 				g.FillRectangle(backBrush, bounds);
 			
 				//Get next icon index
-				int[] indese = m_getIconIndex(rowNum);
+				int[] indices = m_getIconIndex(rowNum);
 				// Example: an indent level of 2 shifts the icons and text right by 12 pixels.
-				int ind = indese[0]*m_Offset;
+				int indent = indices[0]*m_Offset;
 				
 				//Getting the first icon rect
-				Image myIcon = m_Icons.Images[indese[1]];
+				Image myIcon = m_Icons.Images[indices[1]];
 			
 				//Windows will pad the left of each column's content 
 				//so we need to add a couple pixels or the icon that 
 				//will be drawn won't be visible
-				Rectangle iconRect = new Rectangle(bounds.X + 2 + ind, bounds.Y + 2, myIcon.Size.Width, myIcon.Size.Height);
+				Rectangle iconRect = new Rectangle(bounds.X + 2 + indent, bounds.Y + 2, myIcon.Size.Width, myIcon.Size.Height);
 
 				//draw 
 				//Checks
@@ -71,12 +71,12 @@ namespace Talnonex.Grid
 				g.DrawImageUnscaled(myIcon, iconRect);
 				
 				//Getting the second icon rect
-				myIcon = m_Icons.Images[indese[2]];
+				myIcon = m_Icons.Images[indices[2]];
 
 				//Windows will pad the left of each column's content 
 				//so we need to add a couple pixels or the icon that 
 				//will be drawn won't be visible
-				iconRect = new Rectangle(bounds.X + 4 + ind + myIcon.Size.Width, bounds.Y + 2, myIcon.Size.Width, myIcon.Size.Height);
+				iconRect = new Rectangle(bounds.X + 4 + indent + myIcon.Size.Width, bounds.Y + 2, myIcon.Size.Width, myIcon.Size.Height);
 				
 				//Checks
 				if(myIcon == null)
@@ -92,10 +92,10 @@ namespace Talnonex.Grid
 
 				//drawing of the text
 				String sTextToPaint = Convert.ToString(GetColumnValueAtRow(source, rowNum));
-				// Text starts after room for two icons plus 10 pixels. With 16-pixel icons and ind
+				// Text starts after room for two icons plus 10 pixels. With 16-pixel icons and indent
 				// 12 that is X+54.
 				g.DrawString(sTextToPaint, this.DataGridTableStyle.DataGrid.Font, 
-					foreBrush, bounds.X + 2*myIcon.Size.Width+ 10 + ind, bounds.Y + 2);
+					foreBrush, bounds.X + 2*myIcon.Size.Width+ 10 + indent, bounds.Y + 2);
 			}
 			catch(Exception e)
 			{
