@@ -182,7 +182,7 @@ namespace Talnonex.Tree
 			m_HaveRootShell	= true;
 
 			//Get Display Name of MyComputer
-			IntPtr pIDL_MyComps	= m_pIDL;
+			IntPtr pIDL_Desktop	= m_pIDL;
 			nRet = APIsShell.SHGetSpecialFolderLocation(IntPtr.Zero, APIsEnums.CSIDL.CSIDL_DRIVES, ref m_pIDL);
 			if(nRet != 0) Marshal.ThrowExceptionForHR(nRet);
 			APIsShell.SHGetFileInfo(m_pIDL, 0, out shfi, (uint)Marshal.SizeOf(shfi),
@@ -193,7 +193,7 @@ namespace Talnonex.Tree
 			
 			MyCompDisplayName = shfi.szDisplayName;
 			IntPtr pIDL_Drives = m_pIDL;
-			m_pIDL = pIDL_MyComps;
+			m_pIDL = pIDL_Desktop;
 			// The drives PIDL is needed only for its display name, so it is freed here. The
 			// desktop PIDL stays owned by this item.
 			if(!pIDL_Drives.Equals(IntPtr.Zero))
@@ -337,8 +337,8 @@ namespace Talnonex.Tree
 				{
 					// The helper subroutine from above.  Fills out the class fields
 					// from the IDL retrieved.
-					FolderTreeItem newPIDL = new FolderTreeItem(m_RootShellFolder, pIDL, this);
-					arrSubFolders.Add(newPIDL);
+					FolderTreeItem subFolder = new FolderTreeItem(m_RootShellFolder, pIDL, this);
+					arrSubFolders.Add(subFolder);
 
 					// Free the allocated PIDL
 					Marshal.FreeCoTaskMem(pIDL);
