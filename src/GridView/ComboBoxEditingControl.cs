@@ -130,7 +130,7 @@ namespace Talnonex.GridView
                 case Keys.Right:
                     // With no selection and the caret after the last character, Right falls
                     // through to the grid, which then moves to the next cell.
-                    if ((((SelectionLength == 0) && (SelectionStart == Text.Length))))
+                    if (SelectionLength == 0 && SelectionStart == Text.Length)
                     {
                         goto default;
                     }
@@ -138,7 +138,7 @@ namespace Talnonex.GridView
                 case Keys.Left:
                     // With no selection and the caret at the start, Left falls through so the grid
                     // can move to the previous cell.
-                    if ((((SelectionLength == 0) && (SelectionStart == 0))))
+                    if (SelectionLength == 0 && SelectionStart == 0)
                     {
                         goto default;
                     }
@@ -147,7 +147,7 @@ namespace Talnonex.GridView
                 case Keys.Home:
                 case Keys.End:
                     // When the whole text is selected, Home and End go to the grid.
-                    if (((SelectionLength == Text.Length)))
+                    if (SelectionLength == Text.Length)
                     {
                         goto default;
                     }
@@ -158,7 +158,7 @@ namespace Talnonex.GridView
                 case Keys.Prior:
                     // Next is Page Down and Prior is Page Up. They stay in the box only once the
                     // value has been edited.
-                    if ((!valueChanged))
+                    if (!valueChanged)
                     {
                         goto default;
                     }
@@ -169,7 +169,7 @@ namespace Talnonex.GridView
 
                     // Delete goes to the grid only when nothing is selected and the caret is past
                     // the last character.
-                    if (((SelectionLength <= 0) && (SelectionStart >= Text.Length)))
+                    if (SelectionLength <= 0 && SelectionStart >= Text.Length)
                     {
                         goto default;
                     }
@@ -177,7 +177,7 @@ namespace Talnonex.GridView
                 default:
                     // Returning true keeps the key in this control, so any key the grid wants for
                     // itself is handed back to it.
-                    return !(dataGridViewWantsInputKey);
+                    return !dataGridViewWantsInputKey;
             }
         }
 
