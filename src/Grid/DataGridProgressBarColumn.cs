@@ -42,12 +42,10 @@ namespace Talnonex.Grid
           CurrencyManager source, int rowNum, Brush backBrush,
           Brush foreBrush, bool alignToRight)
         {
-            DataGridFormatCellEventArgs a = null;
-
             // The column's position among the table style's column styles is passed to handlers as
             // the column index.
             int index = this.DataGridTableStyle.GridColumnStyles.IndexOf(this);
-            a = new DataGridFormatCellEventArgs(
+            DataGridFormatCellEventArgs a = new DataGridFormatCellEventArgs(
                 rowNum,
                 index,
                 this.GetColumnValueAtRow(source, rowNum));
@@ -82,7 +80,7 @@ namespace Talnonex.Grid
             // convert width to double mathematics
             object value = this.GetColumnValueAtRow(source, rowNum);
             rcProgressInner.Width =
-              (int)System.Convert.ToInt16(
+              System.Convert.ToInt16(
               System.Convert.ToInt16(
               System.Convert.IsDBNull(value) ? null : value)
               * rectwidthPercent);
@@ -119,11 +117,10 @@ namespace Talnonex.Grid
 
         private Rectangle GetControlBounds(Rectangle cellBounds)
         {
-            Rectangle rcControlBounds = new Rectangle(
+            return new Rectangle(
               cellBounds.X + this.Padding.Left,
               cellBounds.Y + this.Padding.Top,
               this.ControlSize.Width, this.ControlSize.Height);
-            return rcControlBounds;
         }
     }
 }

@@ -18,9 +18,7 @@ namespace Talnonex.Utils
             //  copying the value of the pointer to the resultArray
             for (int i = 0; i < length; ++i)
             {
-                object marshalledObject =
-                  Marshal.ReadIntPtr(currentPointer);
-                resultArray[i] = marshalledObject;
+                resultArray[i] = Marshal.ReadIntPtr(currentPointer);
                 currentPointer = new IntPtr(currentPointer.ToInt64() +
                   IntPtr.Size);
             }
