@@ -78,7 +78,7 @@ namespace Talnonex.Grid
             // grab width of rectangle
             double rectwidthPercent = (rcProgressInner.Width / 100.0);
             // convert width to double mathematics
-            object value = this.GetColumnValueAtRow(source, rowNum);
+            object value = a.CurrentCellValue;
             rcProgressInner.Width =
               System.Convert.ToInt16(
               System.Convert.ToInt16(
